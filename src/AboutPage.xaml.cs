@@ -1,0 +1,13 @@
+using Appinventario.ViewModels;
+using Xamarin.Forms;
+
+namespace Appinventario.Views
+{
+    public partial class AboutPage : ContentPage
+    {
+        public AboutPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
