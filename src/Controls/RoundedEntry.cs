@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Appinventario.Controls
+{
+    public class RoundedEntry : Entry
+    {
+    }
+}

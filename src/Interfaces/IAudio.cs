@@ -1,0 +1,7 @@
+namespace Appinventario.Interfaces
+{
+    public interface IAudio
+    {
+        void PlayAudioFile(string fileName);
+    }
+}

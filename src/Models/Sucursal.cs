@@ -1,0 +1,7 @@
+namespace Appinventario.Models
+{
+    public class Sucursal
+    {
+        public string Nombre { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Appinventario.ViewModels
+{
+    public class ArticuloViewModel : BaseViewModel
+    {
+    }
+}
