@@ -19,7 +19,7 @@ List<Detalle> Lines(int numeroPagina, string codigoBarra = null)
     lock (counts)
         return counts.Where(l => l.NumeroPagina == numeroPagina && (codigoBarra == null || l.CodigoBarra == codigoBarra))
             .GroupBy(l => l.CodigoBarra)
-            .Select(g => new Detalle(numeroPagina, g.Key, data.Articulos.First(a => a.CodigoBarra == g.Key).Nombre, g.Sum(l => l.Cantidad)))
+            .Select(g => new Detalle(g.Key, data.Articulos.First(a => a.CodigoBarra == g.Key).Nombre, g.Sum(l => l.Cantidad)))
             .ToList();
 }
 
@@ -48,4 +48,4 @@ record Articulo(string CodigoBarra, string Nombre, decimal Existencia);
 record Sucursal(string Nombre);
 record Data(List<Sucursal> Sucursales, List<Articulo> Articulos);
 record Linea(int NumeroPagina, string CodigoBarra, string Observacion, int Cantidad, DateTime Fecha, string Usuario);
-record Detalle(int NumeroPagina, string CodigoBarra, string Nombre, int Cantidad);
+record Detalle(string CodigoBarra, string Nombre, int Cantidad);
