@@ -69,7 +69,7 @@ namespace Phone
             {
                 case "go":
                     var item = ((IShellController)shell).GenerateFlyoutGrouping().SelectMany(g => g)
-                        .First(e => Is((e as BaseShellItem)?.Title ?? ((MenuItem)e).Text, rest));
+                        .First(e => Is(Title(e), rest));
                     ((IShellController)shell).OnFlyoutItemSelected(item);
                     break;
                 case "type":
@@ -100,6 +100,9 @@ namespace Phone
 
         static bool Is(string text, string wanted, bool start = false) =>
             text != null && (start ? text.StartsWith(wanted, StringComparison.OrdinalIgnoreCase) : text.Equals(wanted, StringComparison.OrdinalIgnoreCase));
+
+        // A shell item's title, or a menu item's text.
+        static string Title(Element item) => (item as BaseShellItem)?.Title ?? ((MenuItem)item).Text;
 
         // A toolbar item shows its text, or else its icon.
         static string Name(ToolbarItem item) =>
@@ -144,7 +147,7 @@ namespace Phone
             if (page.ToolbarItems.Count > 0)
                 output.WriteLine("toolbar: " + string.Join(", ", page.ToolbarItems.Select(Name)));
             output.WriteLine("shell: " + string.Join(" | ", ((IShellController)shell).GenerateFlyoutGrouping()
-                .SelectMany(g => g).Select(e => (e as BaseShellItem)?.Title ?? ((MenuItem)e).Text)));
+                .SelectMany(g => g).Select(Title)));
         }
     }
 }
