@@ -71,11 +71,11 @@ namespace Appinventario.Views
             try
             {
                 HttpRequestMessage msg = new HttpRequestMessage();
-                msg.RequestUri = new Uri("http://" + lblUrl.Text + "/api/Articulo/" + BarcodeEntry.Text);
+                msg.RequestUri = new Uri("http://" + lblUrl.Text + "/api/Articulo/" + Uri.EscapeDataString(BarcodeEntry.Text ?? ""));
                 msg.Method = HttpMethod.Get;
                 msg.Headers.Add("Accept", "application/json");
 
-                HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(2) };
+                using HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(2) };
                 HttpResponseMessage response = await client.SendAsync(msg);
 
                 Task.Delay(100).Wait();

@@ -118,7 +118,7 @@ namespace Appinventario.Views
                 };
                 
                 Uri uri = new Uri("http://"+lblUrl.Text+"/api/TomaFisica");
-                HttpClient cliente = new HttpClient();
+                using HttpClient cliente = new HttpClient();
                 var content = new StringContent(JsonConvert.SerializeObject(toma), Encoding.UTF8, "application/json");
                 cliente.Timeout = TimeSpan.FromSeconds(2);
                 HttpResponseMessage response = await cliente.PostAsync(uri, content);
@@ -184,11 +184,11 @@ namespace Appinventario.Views
             {
                 HttpRequestMessage request = new HttpRequestMessage();
 
-                request.RequestUri = new Uri("http://" + lblUrl.Text + "/api/TomaFisica/byParameters?numeroPagina=" + numeroPagina + "&codigoBarra=" + codigoBarra);
+                request.RequestUri = new Uri("http://" + lblUrl.Text + "/api/TomaFisica/byParameters?numeroPagina=" + numeroPagina + "&codigoBarra=" + Uri.EscapeDataString(codigoBarra));
 
                 request.Method = HttpMethod.Get;
                 request.Headers.Add("Accept", "application/json");
-                HttpClient client = new HttpClient();                
+                using HttpClient client = new HttpClient();                
                 HttpResponseMessage response = await client.SendAsync(request);
                 Task.Delay(200).Wait();
 
