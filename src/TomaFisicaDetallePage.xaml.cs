@@ -23,7 +23,7 @@ namespace Appinventario.Views
         {
             try
             {
-                HttpClient client = new HttpClient
+                using HttpClient client = new HttpClient
                 {
                     Timeout = TimeSpan.FromSeconds(2)
                 };
