@@ -62,7 +62,6 @@ namespace Appinventario.Views
             {
                
                 bool EsNumero = Int32.TryParse(txtPagina.Text, out int result);
-                var DeviceItemViewModel = (TomaFisicaViewModel)BindingContext;
                 lblArticulo.Text = "";
                 lblExistencia.Text = "";
 
@@ -125,8 +124,7 @@ namespace Appinventario.Views
 
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    string mensaje = "";
-                    mensaje = await response.Content.ReadAsStringAsync( );
+                    string mensaje = await response.Content.ReadAsStringAsync();
 
                     GetPost(Convert.ToInt32(toma.NumeroPagina), toma.CodigoBarra); 
 
