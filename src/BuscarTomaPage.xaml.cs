@@ -77,10 +77,9 @@ namespace Appinventario.Views
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
                     var json = await response.Content.ReadAsStringAsync();
-                    List<TomaFisica> cat = JsonConvert.DeserializeObject<List<TomaFisica>>(json);
-                    listT = cat;
+                    listT = JsonConvert.DeserializeObject<List<TomaFisica>>(json);
 
-                    ListToma.ItemsSource = cat;
+                    ListToma.ItemsSource = listT;
                 }
             }
             catch (Exception e)
